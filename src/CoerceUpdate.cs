@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+
+public class CoerceUpdate
+{
+    public static string DownLoadApkUrl = "http://update.example/apk/app.apk";
+
+    public static string DownLoadVersion = "1.2.3";
+    static AndroidJavaObject activity;
+
+    public static void Check()
+    {
+    }
+
+    public static AndroidJavaObject GetActivity()
+    {
+        if (activity == null)
+        {
+            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        }
+        return activity;
+    }
+
+    public static void DownLoadApk(Action endAction = null, Action<float> proAction = null)
+    {
+        DownLoadTool.instance.LoadFile(DownLoadApkUrl, DownLoadVersion, (string path) =>
+        {
+            MySentManager.GetInstance().InstallApk(GetActivity(), path);
+            endAction?.Invoke();
+        }, proAction);
+    }
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NormalCashItemHigh : MonoBehaviour, ICashItem
+{
+    public Image imgBgSelcted;
+    public Image imgFgSelected;
+    public Image imgFgNormal;
+    public Text textMoney;
+    public Button btnCash;
+
+    private CashItemInfo _cashItemInfo;
+    private IOnClickCashItem _clickHandler;
+
+    public void Init(CashItemInfo info, IOnClickCashItem clickHandler) {
+        this._cashItemInfo = info;
+        this._clickHandler = clickHandler;
+
+        this.textMoney.text = Constant.ToFixedFloor(info.money, 2) + "元";
+        this.ToNormal();
+    }
+
+    public CashItemInfo GetData()
+    {
+        return this._cashItemInfo;
+    }
+
+    public void MaybeSelect(int id) {
+        if (_cashItemInfo == null) {
+            return;
+        } else if (_cashItemInfo.id == id) {
+            this.ToSelected();
+        } else {
+            this.ToNormal();
+        }
+    }
+
+    public void UnSelect() {
+        this.ToNormal();
+    }
+
+    private void OnEnable() {
+        this.btnCash.onClick.AddListener(() => {
+            this._clickHandler?.OnClickNormalCashItem(this._cashItemInfo);
+        });
+    }
+
+    private void OnDisable() {
+        this.btnCash.onClick.RemoveAllListeners();
+        this._clickHandler = null;
+        this._cashItemInfo = null;
+    }
+
+    private void ToSelected() {
+        this.imgBgSelcted.gameObject.SetActive(true);
+        this.imgFgSelected.gameObject.SetActive(true);
+        this.imgFgNormal.gameObject.SetActive(false);
+    }
+
+    private void ToNormal() {
+        this.imgBgSelcted.gameObject.SetActive(false);
+        this.imgFgSelected.gameObject.SetActive(false);
+        this.imgFgNormal.gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PlateItem : MonoBehaviour
+{
+
+    public Image imgName;
+    public Image imgIcon;
+    public Text textNum;
+
+}
