@@ -69,7 +69,7 @@ public static class Constant
         var list = GameManager.GetInstance().GetGameData().wheel_term;
         for (int i = 0; i < list.Count; i++)
         {
-            if (value > list[i].downValue && value < list[i].upValue)
+            if (value >= list[i].downValue && value <= list[i].upValue)
             {
                 return i;
             }
@@ -638,7 +638,7 @@ public static class Constant
 
     #region 没处理
 
-    public static string ToFixedFloor(float num, int digits)
+    public static string ToFixedFloor(float num, int digits = 2)
     {
         int digitNum = (int)Math.Pow(10, digits);
         double result = Math.Floor(num * digitNum) / digitNum;

@@ -414,6 +414,7 @@ public class GameManager : MonoBehaviour
 
                        gameData.finger_tap.Add(data);
                    }
+                   AccelerateManager.GetInstance().InitPopupReward(true);
 
                    // Comma-separated "low-high" bounds. For example, "0-10,11-30" adds two Wheel
                    // entries, {0,10} and {11,30}.
@@ -494,6 +495,7 @@ public class GameManager : MonoBehaviour
     public void CloseLoading()
     {
         Debug.Log("CloseLoading");
+        LeanTween.cancel(GameCtrl.GetInstance().loadingUI);
         // Runs from the bar's current value to 1 over one second, then closes loading and starts
         // play. This makes StartGame the last step of the login chain.
         LeanTween.value(GameCtrl.GetInstance().loadingUI, GameCtrl.GetInstance().GetLoadingProgress(), 1f, 1f).setOnUpdate((float val) =>

@@ -116,7 +116,7 @@ public class MySentManager : MonoBehaviour
 		androidClz.CallStatic("SNCCTopOnShow",adtypeid,type,placementId,mAdId,ecpm);
 	}
 	//设置提现
-	public void SNCCWithdraw(string id,float amount,string orderId){
+	public void SNCCWithdraw(string id,float amount,string orderId = ""){
 		Debug.Log("X1 SNCCWithdraw");
 		AndroidJavaClass androidClz = new AndroidJavaClass("com.talnetor.game.Unity.UnityBridge");
 		androidClz.CallStatic("SNCCWithdraw",id,amount,orderId);

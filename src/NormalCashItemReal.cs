@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityUtility;
 
 public class NormalCashItemReal : MonoBehaviour
 {

@@ -1,0 +1,6 @@
+public interface IOnClickCashItem
+{
+    void OnClickNormalCashItem(CashItemInfo info);
+
+    void OnClickClockInCashItem(CashItemInfo info);
+}

@@ -1,0 +1,4 @@
+public interface IPlatfromFeed
+{
+    EnumClass.AdPlatfrom GetAdPlatfrom();
+}
