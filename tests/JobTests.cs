@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
@@ -41,6 +42,15 @@ public class JobTests
     // Saved player data of today (the start keeps PlayerPrefs in the data folder).
     static string Saved(string ints) =>
         "{\"ints\":{" + ints + "},\"floats\":{},\"strings\":{\"last_login_time\":\"" + DateTime.Now.ToString("yyyy:MM:dd") + "\"}}";
+
+    // Posts to the server stand-in as the signed-in player, behind the game's back.
+    static void AsPlayer(Server server, string path, string body)
+    {
+        using var http = new HttpClient();
+        lock (server.Requests)
+            http.DefaultRequestHeaders.Add("X-Auth-Token", server.Requests.Last(r => r.Token != null).Token);
+        Assert.Contains("\"code\":200000", http.PostAsync(server.Url + path, new StringContent(body)).Result.Content.ReadAsStringAsync().Result);
+    }
 
     [Fact]
     public void Job01_SignIn()
@@ -169,6 +179,21 @@ public class JobTests
     }
 
     [Fact]
+    public void Job05_ZeroEnergy()
+    {
+        using var server = new Server();
+        string dir = Game.Dir();
+        Game.Run(server, dir, SignIn);
+        AsPlayer(server, "game/patchData", "{\"set\":{\"energy\":0}}");
+        string shown = Game.Shown(Game.Run(server, dir, "wait 8", "show"));
+        Assert.Contains("PassUI", Panels(shown));
+        Assert.Contains("button Canvas/PassUI/notEnergyPanel/getNowBtn", shown);
+        Assert.Equal("0/10", Text(shown, "MainUI/energyText"));
+        // No level starts: the board stays empty.
+        Assert.All(Game.Board(shown), row => Assert.Equal("..........", row));
+    }
+
+    [Fact]
     public void Job06_RedPacketPopups()
     {
         using var server = new Server();
@@ -290,6 +315,25 @@ public class JobTests
         Assert.Contains("toast: 提现成功", shown);
         Assert.Equal("{\"item_id\":1}", Game.Posts(server, "pay/apply").Single());
         Assert.Equal("100", Text(shown, "MainUI/withdrawObj/goldMoneyText"));
+    }
+
+    [Fact]
+    public void Job11_ServerRefusal()
+    {
+        using var server = new Server();
+        string dir = Game.Dir();
+        Game.Run(server, dir, SignIn);
+        AsPlayer(server, "ad/packet", "{\"packet\":3000}");
+        using var s = new Session(server, dir);
+        s.Send("wait 8");
+        // The gold goes out behind the game's back, so the server refuses the tier the game thinks it can afford.
+        AsPlayer(server, "pay/apply", "{\"item_id\":1}");
+        string shown = Game.Shown(s.Send("click Canvas/MainUI/redCashOutBtn", "wait 1", "click Canvas/WithdrawUI/ContentCashSpecial/goldCashBtn", "wait 2", "show"));
+        Assert.Equal("3000", Text(shown, "MainUI/withdrawObj/goldMoneyText"));
+        Assert.Contains("TipUI", Panels(shown));
+        Assert.Equal("元宝不足", Text(shown, "TipUI/tipText"));
+        Assert.Equal(2, Game.Posts(server, "pay/apply").Length);
+        Assert.DoesNotContain("TipUI", Panels(Game.Shown(s.Send("click Canvas/TipUI/knowBtn", "show"))));
     }
 
     [Fact]
