@@ -1,7 +1,8 @@
 /*
  * The start: does the engine host's part. Starts the game server stand-in unless GAME_SERVER_URL is
- * set, loads the scene, lets sign-in settle, then reads commands from standard input until quit or
- * the end of input. Standard output carries only the commands' output; logs go to standard error.
+ * set (its accounts kept in server.json in the data folder), loads the scene, lets sign-in settle,
+ * then reads commands from standard input until quit or the end of input. Standard output carries
+ * only the commands' output; logs go to standard error.
  */
 using System;
 using System.Text;
@@ -15,7 +16,7 @@ static class Program
         GameServer.Server server = null;
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
         {
-            server = new GameServer.Server();
+            server = new GameServer.Server(0, System.IO.Path.Combine(Application.persistentDataPath, "server.json"));
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
             Console.Error.WriteLine("game server on " + server.Url);
         }

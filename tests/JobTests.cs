@@ -55,8 +55,8 @@ public class JobTests
     [Fact]
     public void Job01_SignIn()
     {
-        using var server = new Server();
         string dir = Game.Dir();
+        var server = new Server(0, Path.Combine(dir, "server.json"));
         using (var s = new Session(server, dir))
         {
             Assert.Contains("WXLoadingUI", Panels(s.Show()));
@@ -66,19 +66,24 @@ public class JobTests
             Assert.DoesNotContain("WXLoadingUI", Panels(shown));
             Assert.Contains("MainUI", Panels(shown));
             Assert.Equal("第1关", Text(shown, "MainUI/curLvText"));
+            Assert.Equal("9/10", Text(shown, "MainUI/energyText"));
             Assert.All(Game.Board(shown), row => Assert.Matches("^[RB]{10}$", row));
         }
         string[] paths;
         lock (server.Requests)
             paths = server.Requests.Select(r => r.Path).ToArray();
         Assert.Equal(new[] { "user/register", "user/wxbind", "user/login", "game/getConf" }, paths.Where(p => p.StartsWith("user/register") || p.StartsWith("user/wxbind") || p.StartsWith("user/login") || p.StartsWith("game/getConf")));
+        server.Dispose();
 
-        // The saved player signs in again without the button.
-        string again = Game.Shown(Game.Run(server, dir, "wait 8", "show"));
+        // The saved player signs in again without the button, on a server restarted from its file,
+        // and keeps the energy the first start left (the start spends one more).
+        using var restarted = new Server(0, Path.Combine(dir, "server.json"));
+        string again = Game.Shown(Game.Run(restarted, dir, "wait 8", "show"));
         Assert.DoesNotContain("WXLoadingUI", Panels(again));
+        Assert.Equal("8/10", Text(again, "MainUI/energyText"));
         Assert.All(Game.Board(again), row => Assert.Matches("^[RB]{10}$", row));
-        Assert.Equal(2, Game.Posts(server, "user/login").Length);
-        Assert.Single(Game.Posts(server, "user/register"));
+        Assert.Single(Game.Posts(restarted, "user/login"));
+        Assert.Empty(Game.Posts(restarted, "user/register"));
     }
 
     [Fact]

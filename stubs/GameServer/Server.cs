@@ -1,7 +1,8 @@
 /*
  * Stand-in for the game's HTTP server: a plain in-process server on 127.0.0.1 (HttpListener) that
- * lets the game's code run. Accounts live in memory under their X-Auth-Token; an unknown token gets
- * a fresh account, so a saved player can log in after a restart. Every POST path the game uses has
+ * lets the game's code run. Accounts live under their X-Auth-Token, in memory or, when the server is
+ * given a file, also in that JSON file: read at the start, written after each request to the game's
+ * paths. An unknown token gets a fresh account, so a saved player can log in after a restart. Every POST path the game uses has
  * one small handler that works its reply out from the request body and the account. Replies are
  * {"code":200000,"data":...}, or another code with "msg" for a refusal, and carry an "Appver" header
  * with the app versions that must update (env GAME_UPDATE_VERSIONS, default none). It also serves
@@ -34,6 +35,7 @@ namespace GameServer
     {
         const int OK = 200000, REFUSED = 400000, FAILED = 500000;
         static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        static readonly JsonSerializerOptions stored = new JsonSerializerOptions(json) { IncludeFields = true, WriteIndented = true };
         static readonly byte[] avatar = Png();
         static readonly byte[] apk = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("stand-in apk ", 2048)));
 
@@ -45,6 +47,7 @@ namespace GameServer
 
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+        private readonly string file;
         private readonly Dictionary<string, Func<Account, JsonObject, JsonNode>> handlers;
 
         class Account
@@ -64,8 +67,14 @@ namespace GameServer
             public Refused(string msg) : base(msg) { }
         }
 
-        public Server(int port = 0)
+        /// <summary>
+        /// file: where the accounts are kept across starts; null keeps them in memory only.
+        /// </summary>
+        public Server(int port = 0, string file = null)
         {
+            this.file = file;
+            if (file != null && File.Exists(file))
+                accounts = JsonSerializer.Deserialize<Dictionary<string, Account>>(File.ReadAllText(file), stored);
             if (port == 0)
             {
                 var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -152,6 +161,8 @@ namespace GameServer
                     var account = GetAccount(path == "user/register" ? null : token);
                     var data = (JsonNode.Parse(body == "" ? "{}" : body) as JsonObject) ?? new JsonObject();
                     reply = new JsonObject { ["code"] = OK, ["data"] = handler(account, data) };
+                    if (file != null)
+                        File.WriteAllText(file, JsonSerializer.Serialize(accounts, stored));
                 }
                 catch (Exception e)
                 {
