@@ -2,11 +2,11 @@
  * Stand-in for the game's HTTP server: a plain in-process server on 127.0.0.1 (HttpListener) that
  * lets the game's code run. Accounts live under their X-Auth-Token, in memory or, when the server is
  * given a file, also in that JSON file: read at the start, written after each request to the game's
- * paths. An unknown token gets a fresh account, so a saved player can log in after a restart. Every POST path the game uses has
- * one small handler that works its reply out from the request body and the account. Replies are
- * {"code":200000,"data":...}, or another code with "msg" for a refusal, and carry an "Appver" header
- * with the app versions that must update (env GAME_UPDATE_VERSIONS, default none). It also serves
- * the avatar PNG and the apk file whose URLs it hands out.
+ * paths. An unknown token gets a fresh account, so a saved player can log in after a restart. Every
+ * POST path the game uses has one small handler that works its reply out from the request body and
+ * the account. Replies are {"code":200000,"data":...}, or another code with "msg" for a refusal, and
+ * carry an "Appver" header with the app versions that must update (env GAME_UPDATE_VERSIONS, default
+ * none). It also serves the avatar PNG and the apk file whose URLs it hands out.
  */
 using System;
 using System.Buffers.Binary;
