@@ -53,7 +53,7 @@ public class AudioCtrl : MonoBehaviour
         audios.clip = reward;
         audios.Play();
         // Reward and win clones live for the length of their own clip.
-        Destroy(audios, audios.clip.length);
+        Destroy(audios.gameObject, audios.clip.length);
     }
 
     public void PlayWinAudio()
@@ -66,7 +66,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource audios = Instantiate<AudioSource>(effectsAS, transform);
         audios.clip = win;
         audios.Play();
-        Destroy(audios, audios.clip.length);
+        Destroy(audios.gameObject, audios.clip.length);
     }
 
     public void PlayClearAudio()
@@ -81,7 +81,7 @@ public class AudioCtrl : MonoBehaviour
         audios.Play();
         // Clear, combo and select clones are removed after a fixed 1 second, so a 2.5 s clip stops
         // at 1 s.
-        Destroy(audios, 1f);
+        Destroy(audios.gameObject, 1f);
     }
 
 
@@ -96,7 +96,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource audios = Instantiate<AudioSource>(effectsAS, transform);
         audios.clip = combos[index];
         audios.Play();
-        Destroy(audios, 1f);
+        Destroy(audios.gameObject, 1f);
     }
 
     public void PlaySelectAudio()
@@ -109,6 +109,6 @@ public class AudioCtrl : MonoBehaviour
         AudioSource audios = Instantiate<AudioSource>(effectsAS, transform);
         audios.clip = select;
         audios.Play();
-        Destroy(audios, 1f);
+        Destroy(audios.gameObject, 1f);
     }
 }

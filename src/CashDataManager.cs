@@ -63,7 +63,7 @@ public class CashDataManager
                 {
                     if (GameManager.GetInstance().lv > GetPassLVByCashId(i + 1) && GameManager.GetInstance().lv >= GetPassLVByCashId(i))
                     {
-                        passLv = GetPassLVByCashId(i);
+                        passLv = GetPassLVByCashId(i + 1);
                         index = GetMoneyItemCount() - 1;
                         return passLv;
                     }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class CoerceUpdate
 {
-    public static string DownLoadApkUrl = "http://update.example/apk/app.apk";
+    public static string DownLoadApkUrl = "https://update.example/apk/app.apk";
 
     public static string DownLoadVersion = "1.2.3";
     static AndroidJavaObject activity;

@@ -123,8 +123,8 @@ public static class Constant
     public const string GAME_NAME = "多多爱消除";
 
     // conf相对URL
-    public const string API_BASE_URL = "http://api.game.example/";
-    public const string API_TEST_URL = "http://api.test.game.example/";
+    public const string API_BASE_URL = "https://api.game.example/";
+    public const string API_TEST_URL = "https://api.test.game.example/";
 
     // api相对URL
     //user
@@ -572,9 +572,12 @@ public static class Constant
 
     public static LTDescr FadeIn(GameObject obj, float time, Action callBack = null)
     {
+        CanvasGroup cGroup = obj.GetComponent<CanvasGroup>();
+        if (cGroup == null)
+            cGroup = obj.AddComponent<CanvasGroup>();
         return LeanTween.value(obj, (float val) =>
         {
-            obj.GetComponent<CanvasGroup>().alpha = val;
+            cGroup.alpha = val;
         }, 0f, 1f, time).setEaseOutQuart().setOnComplete(() =>
         {
             if (callBack != null)
@@ -642,7 +645,7 @@ public static class Constant
     {
         int digitNum = (int)Math.Pow(10, digits);
         double result = Math.Floor(num * digitNum) / digitNum;
-        return String.Format("{0:F}", result);
+        return result.ToString("F" + digits);
     }
 
     public static string unix2Str(long unixTimestamp, string fmt)

@@ -102,7 +102,7 @@ public class ContentCashLow : MonoBehaviour
 
             EventBus.GetInstance().Emit("--refresh-money-count--", null);
             // 更新时钟打卡信息
-            EventBus.GetInstance().Emit(EventDef.LOAD_CASH_DATA_SUCCESS, CashDataManager.GetInstance().GetCashData());
+            EventBus.GetInstance().Emit(EventDef.LOAD_CASH_DATA_SUCCESS, CashDataManager.GetInstance().GetCashData()["data"]);
         }, (int errcode, string err) => {
             GameCtrl.GetInstance().OpenTipUI(errcode, err);
         });

@@ -59,7 +59,7 @@ public class DownLoadTool : MonoBehaviour
     /// <returns></returns>  
     IEnumerator DownLoadFileByUnityWebRequest(string url, string _suffix = "", Action<string> callback = null, Action<float> proAction = null)
     {
-        WWW uwr = new WWW(url);
+        using WWW uwr = new WWW(url);
         
         while (!uwr.isDone)
         {
@@ -70,6 +70,11 @@ public class DownLoadTool : MonoBehaviour
             yield return null;
         }
         yield return uwr;
+        if (!string.IsNullOrEmpty(uwr.error))
+        {
+            Debug.LogError("WebUtils error: " + uwr.error);
+            yield break;
+        }
         if (url.Substring(0,4)=="http")
         {
             Debug.Log(GetSavePath(url + _suffix));

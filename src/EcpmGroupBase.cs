@@ -9,7 +9,6 @@ public class EcpmGroupBase
     private static string DIFF_DAY_KEY = "diff_day_key";   //存放重置时间
     private EcpmGroupBean data;                            //配置bean类
 
-    [HideInInspector]
     protected virtual string getAdType()//必须重写方法
     {
         return "";
@@ -140,8 +139,8 @@ public class EcpmGroupBase
 
         if (Constant.IsDiffDate(Constant.GetTimeStamp(), oldTime))//ab对比是否跨天，底层用ms判断
         {
-            //重置所有层级广告的请求数量
-            resetRequestNum();
+            //重置该类型广告的请求数量
+            SharedPreUtils.GetInstance().putInt(REQUEST_NUM_KEY_PREFIX + "_" + getAdType(), 0);
             //更新 跨天时间
             SharedPreUtils.GetInstance().putstring(k, Constant.GetTimeStamp() + "");
             return true;
@@ -383,6 +382,10 @@ public class EcpmGroupBase
     /// <param name="level"></param>
     public int nextEcpmGroupNameForTime(int level, long last_time, int last_group_name)
     {
+        if (level <= 0)
+        {
+            level = 1;
+        }
         data = getData();//初始化数据
         if (data != null)
         {

@@ -23,7 +23,7 @@ public class EventBus
     {
         if (_dic.ContainsKey(eventName))
         {
-            _dic[eventName].ForEach((x) =>
+            new List<Action<object>>(_dic[eventName]).ForEach((x) =>
             {
                 x?.Invoke(eventData);
             });
@@ -34,7 +34,7 @@ public class EventBus
     {
         if (_dic.ContainsKey(eventName))
         {
-            _dic[eventName].ForEach((x) =>
+            new List<Action<object>>(_dic[eventName]).ForEach((x) =>
             {
                 x?.Invoke(eventData);
             });

@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour
     {
         flowCloseBtn.gameObject.SetActive(false);
 
-        LeanTween.delayedCall(2f, () =>
+        LeanTween.delayedCall(flowCloseBtn.gameObject, 2f, () =>
         {
             flowCloseBtn.gameObject.SetActive(true);
         });

@@ -8,6 +8,7 @@ public class LoginUI : MonoBehaviour {
 
     void Start () {
         loginBtn.onClick.AddListener(OnClickLoginBtn);
+        exitBtn.onClick.AddListener(OnClickExitBtn);
     }
 
     void OnClickExitBtn () {

@@ -90,7 +90,7 @@ public class MainUI : MonoBehaviour
         gameData = GameManager.GetInstance().GetGameData();
         BubblePlayAnimation();
         PlayFingerAnim();
-        StartTimeDown();
+        InvokeRepeating("StartTimeDown", 0, 1);
         InvokeRepeating("TimeDown", 0, 1);
         RefreshEnergy();
     }
@@ -401,7 +401,7 @@ public class MainUI : MonoBehaviour
         //播放过关动画
         LeanTween.cancel(endReward);
         LeanTween.moveX(endReward, 0, 1).setOnComplete(() => {
-            LeanTween.alpha(endReward, -1080, 1).setOnComplete(() => {
+            LeanTween.moveX(endReward, -1080, 1).setOnComplete(() => {
                 endReward.GetComponent<RectTransform>().anchoredPosition = new Vector2(1080, 0);
             });
             AudioCtrl.GetInstance().PlayClearAudio();
@@ -452,14 +452,15 @@ public class MainUI : MonoBehaviour
                 passImg.sprite = passSps[1];
             }
             passImg.SetNativeSize();
-            GameManager.GetInstance().energy -= 1;
+            if (GameManager.GetInstance().energy > 0)
+                GameManager.GetInstance().energy -= 1;
             SharedPreUtils.GetInstance().putInt("cur_energy", GameManager.GetInstance().energy);
             EventBus.GetInstance().Emit("--refresh-energy--", null);
             GameManager.GetInstance().score = 0;
             LeanTween.cancel(passImg.gameObject);
             LeanTween.moveX(passImg.gameObject, 0, 1).setOnComplete(() =>
             {
-                LeanTween.alpha(passImg.gameObject, -1080, 1).setOnComplete(() =>
+                LeanTween.moveX(passImg.gameObject, -1080, 1).setOnComplete(() =>
                 {
                     passImg.GetComponent<RectTransform>().anchoredPosition = new Vector2(1080, 0);
                     InitMidData(GameManager.GetInstance().lv);
@@ -485,6 +486,12 @@ public class MainUI : MonoBehaviour
                         GameCtrl.GetInstance().OpenPassUI(1);
                     }, true);
                 }
+            }
+            else
+            {
+                //本局未通过，分数清零，显示继续按钮重玩本关
+                GameManager.GetInstance().score = 0;
+                contentObj.SetActive(true);
             }
         }
     }
@@ -562,6 +569,7 @@ public class MainUI : MonoBehaviour
             LeanTween.moveX(midLabs, 0, 1).setOnComplete(() => {
                 LeanTween.alpha(midLabs, 0, 1).setOnComplete(() => {
                     midLabs.GetComponent<RectTransform>().anchoredPosition = new Vector2(1080, 0);
+                    LeanTween.alpha(midLabs, 1, 0);
                     GameManager.GetInstance().CreateStarList();
                 });
             });
@@ -580,6 +588,8 @@ public class MainUI : MonoBehaviour
     //设置红包时间以及红包隐藏，bubble开始倒计时，更新bubble列表
     private void SetBubble(object obj = null)
     {
+        bubbleList.Clear();
+        CancelInvoke("RefreshBubbleTime");
         int index = 0;
         if (gameData.config.bubbles.Count > gameData.data.cur_bubble_count + bubbleArr.Length)
         {
@@ -614,7 +624,7 @@ public class MainUI : MonoBehaviour
                 }
                 else
                 {
-                    bubbleList.Remove(bubbleList[i]);
+                    bubbleList[i].downtime = int.MaxValue;
                     GameManager.GetInstance().FingerShowOrHide(false);
                 }
             }
@@ -642,7 +652,7 @@ public class MainUI : MonoBehaviour
 
     private void BubblePlayAnimation()
     {
-        LeanTween.delayedCall(2.5f, () =>
+        LeanTween.delayedCall(gameObject, 2.5f, () =>
         {
             if (bubbleArr.Length != 0)
             {

@@ -237,7 +237,7 @@ public class MySentManager : MonoBehaviour
 				// The pos picks the endpoint: ordinary positions claim through ad/reward, and
 				// positions that Constant.ADVideoIsSpecial accepts go to ad/rewardItem. Either
 				// way, cbComplete receives only the "data" member of the server reply.
-				if (!Constant.ADVideoIsSpecial(data["pos"].str)){
+				if (!Constant.ADVideoIsSpecial(JDataBean["pos_type"].str)){
 					PostRequest("ad/reward", JDataBean, delegate (JSONObject json) {
 						cbComplete?.Invoke(json ["data"]);
 					}, delegate (string jo) {
@@ -682,7 +682,7 @@ public class MySentManager : MonoBehaviour
 		}
 		Debug.Log("SendPost, url: " + url + ", data: " + data.ToString());
 		//封装头部
-		UnityWebRequest unityWeb = new UnityWebRequest(url, "POST")
+		using UnityWebRequest unityWeb = new UnityWebRequest(url, "POST")
 		{
 			uploadHandler = uploader,
 			downloadHandler = new DownloadHandlerBuffer()
@@ -786,7 +786,7 @@ public class MySentManager : MonoBehaviour
 	private IEnumerator LoadImage(string url, Action<Sprite> onComplete)
 	{
 		float startTime = Time.time;
-		UnityWebRequest unityWeb = new UnityWebRequest(url, "GET")
+		using UnityWebRequest unityWeb = new UnityWebRequest(url, "GET")
 		{
 			downloadHandler = new DownloadHandlerTexture()
 		};

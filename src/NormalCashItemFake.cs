@@ -22,6 +22,10 @@ public class NormalCashItemFake : MonoBehaviour
         EventBus.GetInstance().AddListener("--refresh-cash-item-state--", RefreshCashItemState);
     }
 
+    private void OnDestroy() {
+        EventBus.GetInstance().RemoveListener("--refresh-cash-item-state--", RefreshCashItemState);
+    }
+
     private void RefreshCashItemState(System.Object obj) {
         // 关联领取状态
         JSONObject data = (JSONObject)obj;

@@ -53,6 +53,10 @@ public class ObjectPool : MonoBehaviour {
 
             //命名 取出来时的名字要对应池中的名字
             newG.name = go.name;
+            if (space != Space.World)
+            {
+                newG.transform.localPosition = position;
+            }
             return newG;
         }
         else
@@ -60,6 +64,7 @@ public class ObjectPool : MonoBehaviour {
             //拿到指定物体 并激活 从前进中出队
             GameObject g = pool[go.name].Dequeue();
             g.SetActive(true);
+            g.transform.SetParent(parent);
             //设置信息
             if (space == Space.World)
             {

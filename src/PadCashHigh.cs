@@ -27,7 +27,8 @@ public class PadCashHigh : MonoBehaviour, IOnClickCashItem
         this.btnCashRecord.onClick.AddListener(() => {
             GameCtrl.GetInstance().OpenWithdrawalsRecordUI();
         });
-        
+
+        OnUpdateCashPad(CashDataManager.GetInstance().GetCashData());
         ReLayout();
     }
 

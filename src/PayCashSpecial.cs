@@ -46,11 +46,16 @@ public class PayCashSpecial : MonoBehaviour, IOnClickCashItem
         EventBus.GetInstance().AddListener("--refresh-cash-item-state--", UpdateFakeWithdrawItem);
     }
 
+    private void OnDestroy()
+    {
+        EventBus.GetInstance().RemoveListener("--refresh-cash-item-state--", UpdateFakeWithdrawItem);
+    }
+
     private void OnEnable()
     {
         // The slot lists must be filled before OnUpdateCashPad, which indexes them directly.
-        _listCashItemReal.AddRange(objNormalCashListReal.GetComponentsInChildren<NormalCashItemReal>());
-        _listCashItemFake.AddRange(objNormalCashListFake.GetComponentsInChildren<NormalCashItemFake>());
+        _listCashItemReal.AddRange(objNormalCashListReal.GetComponentsInChildren<NormalCashItemReal>(true));
+        _listCashItemFake.AddRange(objNormalCashListFake.GetComponentsInChildren<NormalCashItemFake>(true));
         // Added on every enable and removed in OnDisable, so clicks never trigger the record
         // screen twice.
         btnCashRecord.onClick.AddListener(() => { GameCtrl.GetInstance().OpenWithdrawalsRecordUI(); });

@@ -81,6 +81,7 @@ public class RedPacketUI : MonoBehaviour
             }, (int errCode, string err) =>
             {
                 Debug.Log("初始化失败");
+                GameCtrl.GetInstance().OpenToastUI(err);
             });
         }
 

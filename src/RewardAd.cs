@@ -181,16 +181,11 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
                     GameManager.GetInstance().GetGameData().data.total_packet != 0)
                 {
                     //广告加载成功回传
-                    RequestUtils.UserFirst("user/first",
-                        (int) AdController.GetInstance().rewardAd
-                            .checkAdStatus().adsource_price,
+                    int price = (int) AdController.GetInstance().rewardAd.checkAdStatus().adsource_price;
+                    RequestUtils.UserFirst("user/first", price,
                         (res) =>
                         {
-                            GameManager.GetInstance().GetGameData().data.firstEcpm = (int) AdController
-                                .GetInstance()
-                                .rewardAd
-                                .checkAdStatus()
-                                .adsource_price;
+                            GameManager.GetInstance().GetGameData().data.firstEcpm = price;
                         }, (errcode, err) =>
                         {
                             // A failed upload is only logged, which leaves firstEcpm at 0 so the

@@ -42,9 +42,9 @@ public class SharedPreUtils
 
     public bool getBool(string key, bool value)
     {
-        // Reads the stored int and converts it: 0 or a missing key gives false, and any other
-        // value, such as 2, gives true.
-        return Convert.ToBoolean(PlayerPrefs.GetInt(key));
+        // Reads the stored int and converts it: 0 gives false, any other value, such as 2, gives
+        // true, and a missing key gives the default.
+        return Convert.ToBoolean(PlayerPrefs.GetInt(key, Convert.ToInt32(value)));
     }
 
     public void remove(string key)

@@ -27,6 +27,9 @@ public class Star : MonoBehaviour
 
     void OnClickStar()
     {
+        // A removed tile still shrinks for a moment; its cell may already hold another tile.
+        if (GameManager.GetInstance().StarList[row, col] != this)
+            return;
         if (GameManager.GetInstance().IsHaveSameColor())
         {
             StarManager.instance.DesSameColorStar(this);

@@ -1,7 +1,7 @@
 /*
  * Shows the payout history. Enabling the screen requests page 1 and creates one record row per
- * entry, and later pages are requested in a chain. Disabling it removes the close listener and
- * destroys every row. Request errors appear as a toast.
+ * entry, and later pages are requested in a chain. Disabling it removes the close listener,
+ * destroys every row and drops the replies still on their way. Request errors appear as a toast.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +12,8 @@ public class WithdrawalsRecordUI : MonoBehaviour
     public GameObject objRecordListSV;
     public GameObject objRecordList;
     public GameObject prefabRecordItem;
+    // Raised on each close, so that a reply to an earlier opening adds no rows.
+    private int _closedTimes;
 
     private void OnEnable()
     {
@@ -25,13 +27,17 @@ public class WithdrawalsRecordUI : MonoBehaviour
     private void OnDisable()
     {
         btnClose.onClick.RemoveAllListeners();
+        _closedTimes++;
         ClearList();
     }
 
     private void LoadCashRecord(int page)
     {
+        int closedTimes = _closedTimes;
         RequestUtils.PayHistory("pay/history", page, (res) =>
         {
+            if (closedTimes != _closedTimes)
+                return;
             RenderCashRecordItems(res, page);
             // The next page is requested only when this page returned more than 100 entries. Each
             // request starts after the previous reply, so rows are appended in page order.

@@ -1,7 +1,7 @@
 /*
  * The board's rules: the same-colour group search, removal with falling and closing of empty
- * columns, combo tiers, the score formula and the end-of-level bonus, on boards dealt by hand into
- * the signed-in game's StarList.
+ * columns, combo tiers, the score formula, the end-of-level bonus and the retry of a failed level,
+ * on boards dealt by hand into the signed-in game's StarList.
  */
 using System;
 using System.Collections.Generic;
@@ -105,6 +105,19 @@ public class BoardTests
     }
 
     [Fact]
+    public void ARemovedStarStillShrinkingTakesNoTap()
+    {
+        Deal(".R........",
+             ".B........",
+             "BRR.......");
+        Star removed = Gm.StarList[9, 1];
+        StarManager.instance.DesSameColorStar(removed);
+        Assert.Equal(new[] { "..........", ".R........", "BB........" }, Rows(3));
+        removed.SendMessage("OnClickStar");
+        Assert.Equal(new[] { "..........", ".R........", "BB........" }, Rows(3));
+    }
+
+    [Fact]
     public void ComboTierFollowsGroupSize()
     {
         var tiers = new List<object>();
@@ -141,6 +154,14 @@ public class BoardTests
         Assert.Equal("0", main.rewardNumLab.text);
         EngineHost.Run(4f);
         Assert.Equal(lv, Gm.lv);
+        Assert.True(main.endLeaveNumLab.color.a > 0f);
+        // The failed level is played again, from nothing, with the continue button.
+        Assert.Equal(0, Gm.score);
+        World.Do("click Canvas/MainUI/contentObj/continuePassBtn");
+        Assert.False(main.contentObj.activeSelf);
+        EngineHost.Run(2.5f);
+        Assert.Equal(lv, Gm.lv);
+        Assert.Equal("第" + lv + "关", main.curLvText.text);
 
         Deal("RBR");
         Gm.score = 0;
@@ -152,5 +173,15 @@ public class BoardTests
         Assert.Equal(lv + 1, Gm.lv);
         Assert.Equal(lv + 1, PlayerPrefs.GetInt("cur_lv"));
         Assert.True(GameCtrl.GetInstance().receiveCompleteUI.activeSelf);
+    }
+
+    [Fact]
+    public void LevelIntroShowsOnEveryLevelStart()
+    {
+        MainUI main = GameCtrl.GetInstance().mainUI.GetComponent<MainUI>();
+        EventBus.GetInstance().Emit(EventDef.START_GAME, 2);
+        EngineHost.Run(2.5f);
+        Assert.Equal("关卡2", main.midLevelLab.text);
+        Assert.Equal(1f, main.midLevelLab.color.a);
     }
 }

@@ -275,6 +275,18 @@ public class JobTests
         shown = Game.Shown(s.Send("wait 3", "click Canvas/WindFallUI/getBtn", "wait 4", "click Canvas/ReceiveCompleteUI/sureBtn", "wait 3", "show"));
         Assert.Equal("{\"packet\":" + gold + "}", Game.Posts(server, "ad/packet").Single());
         Assert.Equal((300 + int.Parse(gold)).ToString(), Text(shown, "MainUI/withdrawObj/goldMoneyText"));
+
+        // With only the last configured bubbles left (240, 300, 360 s), a collected one stays hidden
+        // and the next one shows in its own place.
+        string dir = Game.Dir();
+        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), Saved("\"cur_bubble_count\":7"));
+        using var last = new Session(server, dir);
+        last.Send(SignIn.Append("wait 240").ToArray());
+        last.Send("click Canvas/MainUI/bubbleParent/bubble0", "wait 1", "click Canvas/RedPacketUI/getBtn", "wait 4",
+            "click Canvas/ReceiveCompleteUI/sureBtn", "wait 52");
+        shown = last.Show();
+        Assert.DoesNotContain("bubble0", shown);
+        Assert.Contains("button Canvas/MainUI/bubbleParent/bubble1", shown);
     }
 
     [Fact]
@@ -399,6 +411,15 @@ public class JobTests
             string apk = Directory.GetFiles(Path.Combine(s.Dir, "DownLoadApk")).Single();
             Assert.Equal(13 * 2048, new FileInfo(apk).Length);
             Assert.Contains("android installAPK " + apk + "\n", Game.HostLog(s.Dir));
+
+            // A download that fails saves nothing and installs nothing.
+            var gone = new Server();
+            using var failed = new Session(gone);
+            failed.Send(SignIn);
+            gone.Dispose();
+            failed.Send("click Canvas/UpdateVersionUI/checkUpObj/downLoadBtn", "wait 2");
+            Assert.Empty(Directory.GetFiles(Path.Combine(failed.Dir, "DownLoadApk")));
+            Assert.DoesNotContain("installAPK", Game.HostLog(failed.Dir));
         }
         finally
         {

@@ -1,6 +1,7 @@
 /*
  * The rules the jobs rest on: Constant's formatting and checks, the daily resets, the cash tiers'
- * level conditions, the ecpm layers and the speed-up reward, run in the signed-in game.
+ * level conditions, the ecpm layers, the speed-up reward and its finger hint, run in the signed-in
+ * game.
  */
 using System;
 using System.Collections.Generic;
@@ -201,6 +202,16 @@ public class RuleTests
         layers.updateRequestNum();
         layers.checkDiffDate();
         Assert.Equal(1, layers.getRequestNum());
+    }
+
+    [Fact]
+    public void FingerHintComesBackAMinuteAfterATap()
+    {
+        MainUI main = GameCtrl.GetInstance().mainUI.GetComponent<MainUI>();
+        World.Do("click Canvas/MainUI/clickToReceiveBtn");
+        Assert.False(main.hand.activeSelf);
+        EngineHost.Run(61f);
+        Assert.True(main.hand.activeSelf);
     }
 
     [Fact]

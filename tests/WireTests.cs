@@ -1,9 +1,11 @@
 /*
  * The plumbing the jobs rest on: server replies sorted by RequestUtils, native replies routed by
- * MySentManager, EventBus, ObjectPool, and the withdraw screen's refusals, in the signed-in game.
+ * MySentManager, the reward video's claim, EventBus, effect sounds, ObjectPool, and the withdraw
+ * screen's refusals, in the signed-in game.
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -92,7 +94,47 @@ public class WireTests
         bus.EmitOnce("test-once", 3);
         bus.Emit("test-once", 4);
         Assert.Equal(new[] { "a3" }, got);
+
+        // A listener that takes itself off while the event is delivered keeps the others in it.
+        got.Clear();
+        Action<object> once = null;
+        once = o => { got.Add("once" + o); bus.RemoveListener("test-event", once); };
+        bus.RemoveListener("test-event", b);
+        bus.AddListener("test-event", once);
+        bus.AddListener("test-event", b);
+        bus.Emit("test-event", 5);
+        bus.Emit("test-event", 6);
+        Assert.Equal(new[] { "once5", "b5", "b6" }, got);
         bus.RemoveAllListener("test-event");
+    }
+
+    [Fact]
+    public void RewardVideoWithoutAPosClaimsAsUnknown()
+    {
+        int before = Game.Posts(World.Server, "ad/reward").Length;
+        JSONObject reward = null;
+        MySentManager.GetInstance().ADVideo(new JSONObject(), d => reward = d);
+        World.Until(() => reward != null);
+        Assert.Contains("\"pos_type\":\"pos_unknown\"", Game.Posts(World.Server, "ad/reward").Skip(before).Single());
+    }
+
+    [Fact]
+    public void EffectSoundsLeaveNoObjectsBehind()
+    {
+        AudioCtrl audio = AudioCtrl.GetInstance();
+        int children = audio.transform.childCount;
+        audio.select = new AudioClip();
+        try
+        {
+            audio.PlaySelectAudio();
+            Assert.Equal(children + 1, audio.transform.childCount);
+            EngineHost.Run(1.5f);
+            Assert.Equal(children, audio.transform.childCount);
+        }
+        finally
+        {
+            audio.select = null;
+        }
     }
 
     [Fact]
@@ -110,6 +152,17 @@ public class WireTests
         Assert.Same(first, again);
         Assert.True(again.activeSelf);
         Assert.Equal(5f, again.transform.position.x);
+
+        // Reused or new, an object goes under the parent asked for, placed in the space asked for.
+        Transform parent = new GameObject("parent").transform;
+        parent.position = new Vector3(100, 0, 0);
+        pool.PutObject(again, 0);
+        Assert.Same(again, pool.GetObject(prefab, new Vector3(5, 6, 0), Quaternion.identity, parent, Space.Self));
+        Assert.Same(parent, again.transform.parent);
+        Assert.Equal(105f, again.transform.position.x);
+        GameObject fresh = pool.GetObject(prefab, new Vector3(5, 6, 0), Quaternion.identity, parent, Space.Self);
+        Assert.Same(parent, fresh.transform.parent);
+        Assert.Equal(105f, fresh.transform.position.x);
 
         pool.MaxCount = 0;
         pool.PutObject(again, 0);

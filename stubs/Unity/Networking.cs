@@ -63,7 +63,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         internal static readonly HttpClient client = new HttpClient();
 
@@ -88,6 +88,11 @@ namespace UnityEngine.Networking
         {
             this.url = url;
             this.method = method;
+        }
+
+        // Nothing native is held here; the reply was read whole when it came.
+        public void Dispose()
+        {
         }
 
         public void SetRequestHeader(string name, string value)
@@ -142,7 +147,7 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly Task loading;
         long received;
@@ -167,6 +172,13 @@ namespace UnityEngine
         // Empty when the download failed.
         public byte[] bytes { get; private set; } = new byte[0];
 
+        // Set on a transport failure and on an HTTP status of 400 or more, as for UnityWebRequest.
+        public string error { get; private set; }
+
+        public void Dispose()
+        {
+        }
+
         public override bool keepWaiting
         {
             get { return !isDone; }
@@ -189,10 +201,13 @@ namespace UnityEngine
                         received += n;
                     }
                     bytes = buffer.ToArray();
+                    if ((int)response.StatusCode >= 400)
+                        error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                error = e.Message;
             }
         }
     }
