@@ -27,7 +27,7 @@ public class PadCashHigh : MonoBehaviour, IOnClickCashItem
         this.btnCashRecord.onClick.AddListener(() => {
             GameCtrl.GetInstance().OpenWithdrawalsRecordUI();
         });
-
+        
         OnUpdateCashPad(CashDataManager.GetInstance().GetCashData());
         ReLayout();
     }
