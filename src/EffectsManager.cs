@@ -168,11 +168,11 @@ public class EffectsManager : MonoBehaviour
     public void PlayEnergyReleaseAni(Vector3 sca)
     {
         int getCount = UnityEngine.Random.Range(5, 10);
-        float xx1 = sca.x - 0.3f;
-        float xx2 = sca.x + 0.3f;
+        float minX = sca.x - 0.3f;
+        float maxX = sca.x + 0.3f;
         for (int i = 0; i < getCount; i++)
         {
-            sca.x = UnityEngine.Random.Range(xx1, xx2);
+            sca.x = UnityEngine.Random.Range(minX, maxX);
             Quaternion direction = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-5, 6));
             GameObject tempEnergy = ObjectPool.instance.GetObject(energyObj, sca, direction, energyParentObj.transform, Space.World);
             tempEnergy.AddComponent<Rigidbody>();

@@ -367,9 +367,9 @@ public class GameManager : MonoBehaviour
         
             // The success argument holds the server response. Its conf string has quoted arrays,
             // and stripping those quotes lets JsonUtility read them as real arrays.
-            RequestUtils.GameGetConf("game/getConf", (JSONObject err) =>
+            RequestUtils.GameGetConf("game/getConf", (JSONObject res) =>
                {
-                   gameData.config = JsonUtility.FromJson<GameData.Config>(err["conf"].ToString().Replace("\"[", "[").Replace("]\"", "]"));
+                   gameData.config = JsonUtility.FromJson<GameData.Config>(res["conf"].ToString().Replace("\"[", "[").Replace("]\"", "]"));
                    // These two limits replace whatever the server sent.
                    gameData.config.wheel_limit = 20;
                    gameData.config.red_max_limit = 969345;
@@ -378,15 +378,15 @@ public class GameManager : MonoBehaviour
                    // Entries are separated by '.' and fields by ','. Field 0 is a reward, either a
                    // number or a range "a-b", and the later fields are "state-weight" pairs. The
                    // lists below are appended to and never cleared.
-                   string[] objList = err["finger_tap"].ToString().Replace("\"", "").Split('.');
+                   string[] objList = res["finger_tap"].ToString().Replace("\"", "").Split('.');
                    for (int i = 0; i < objList.Length; i++)
                    {
                        ReceiveRewards data = new ReceiveRewards();
-                       if (objList[i].Split(',')[0].ToString().Replace("\"", "").Contains("-"))
+                       if (objList[i].Split(',')[0].Replace("\"", "").Contains("-"))
                        {
                            // Random.Range with ints excludes its upper bound, so the +1 makes the
                            // range inclusive. For example, "5-20" gives 5 to 20.
-                           data.rewards = UnityEngine.Random.Range(int.Parse(objList[i].Split(',')[0].ToString().Replace("\"", "").Split('-')[0]), int.Parse(objList[i].Split(',')[0].ToString().Replace("\"", "").Split('-')[1]) + 1);
+                           data.rewards = UnityEngine.Random.Range(int.Parse(objList[i].Split(',')[0].Replace("\"", "").Split('-')[0]), int.Parse(objList[i].Split(',')[0].Replace("\"", "").Split('-')[1]) + 1);
                        }
                        else
                        {
@@ -395,20 +395,20 @@ public class GameManager : MonoBehaviour
                        if (objList[i].Split(',').Length > 2)
                        {
                            List<int> tempList = new List<int>();
-                           tempList.Add(int.Parse(objList[i].Split(',')[1].ToString().Replace("\"", "").Split('-')[1]));
-                           tempList.Add(int.Parse(objList[i].Split(',')[2].ToString().Replace("\"", "").Split('-')[1]));
+                           tempList.Add(int.Parse(objList[i].Split(',')[1].Replace("\"", "").Split('-')[1]));
+                           tempList.Add(int.Parse(objList[i].Split(',')[2].Replace("\"", "").Split('-')[1]));
                            // With two pairs, both weights go to Constant.GetIndex, and the index
                            // it returns, plus one, picks which pair's state is used.
                            int index = Constant.GetIndex(tempList);
-                           data.acc_tips_state = int.Parse(objList[i].Split(',')[index + 1].ToString().Replace("\"", "").Split('-')[0]);
+                           data.acc_tips_state = int.Parse(objList[i].Split(',')[index + 1].Replace("\"", "").Split('-')[0]);
                        }
                        else
                        {
                            // With one pair, Range(0,100) gives 0 to 99, so a weight of 30 sets the
                            // state on 31 of 100 rolls. Otherwise acc_tips_state keeps its default.
-                           if (UnityEngine.Random.Range(0, 100) <= int.Parse(objList[i].Split(',')[1].ToString().Replace("\"", "").Split('-')[1]))
+                           if (UnityEngine.Random.Range(0, 100) <= int.Parse(objList[i].Split(',')[1].Replace("\"", "").Split('-')[1]))
                            {
-                               data.acc_tips_state = int.Parse(objList[i].Split(',')[1].ToString().Replace("\"", "").Split('-')[0]);
+                               data.acc_tips_state = int.Parse(objList[i].Split(',')[1].Replace("\"", "").Split('-')[0]);
                            }
                        }
 
@@ -418,7 +418,7 @@ public class GameManager : MonoBehaviour
 
                    // Comma-separated "low-high" bounds. For example, "0-10,11-30" adds two Wheel
                    // entries, {0,10} and {11,30}.
-                   string[] wheel_term = err["wheel_term"].ToString().Replace("\"", "").Split(',');
+                   string[] wheel_term = res["wheel_term"].ToString().Replace("\"", "").Split(',');
                    for (int i = 0; i < wheel_term.Length; i++)
                    {
                        GameData.Wheel wheel = new GameData.Wheel();
@@ -427,7 +427,7 @@ public class GameManager : MonoBehaviour
                        gameData.wheel_term.Add(wheel);
                    }
 
-                   string[] ratio = err["ratio"].ToString().Replace("\"", "").Split(',');
+                   string[] ratio = res["ratio"].ToString().Replace("\"", "").Split(',');
                    for (int i = 0; i < ratio.Length; i++)
                    {
                        CashDataManager.GetInstance().ratio.Add(float.Parse(ratio[i]));
@@ -435,7 +435,7 @@ public class GameManager : MonoBehaviour
 
                    // CheckVersionUpdate prompts only when this URL is not empty, so it has to be
                    // set here before any version check.
-                   CoerceUpdate.DownLoadApkUrl = err["ver_url"].ToString().Replace("\"", "");
+                   CoerceUpdate.DownLoadApkUrl = res["ver_url"].ToString().Replace("\"", "");
                    CloseLoading();
                    EventBus.GetInstance().Emit("--reset-redpacket-time--");
                    EventBus.GetInstance().Emit("--refresh-energy--");
@@ -635,28 +635,28 @@ public class GameManager : MonoBehaviour
             index = UnityEngine.Random.Range(0, 4);
         }
 
-        GameObject b = redStarPrefab;
+        GameObject prefab = redStarPrefab;
         if (index == 0)
         {
-            b = redStarPrefab;
+            prefab = redStarPrefab;
         }
         else if (index == 1)
         {
-            b = blueStarPrefab;
+            prefab = blueStarPrefab;
         }
         else if (index == 2)
         {
-            b = yellowStarPrefab;
+            prefab = yellowStarPrefab;
         }
         else if (index == 3)
         {
-            b = purpleStarPrefab;
+            prefab = purpleStarPrefab;
         }
         else if (index == 4)
         {
-            b = greenStarPrefab;
+            prefab = greenStarPrefab;
         }
-        return b;
+        return prefab;
     }
     /// <summary>
     /// Returns true as soon as any star has a same-colour group of more than one from
@@ -682,18 +682,18 @@ public class GameManager : MonoBehaviour
 
     public int HaveStar()
     {
-        int num = 0;
+        int starCount = 0;
         for (int i = 0; i < StarList.GetLength(0); i++)
         {
             for (int j = 0; j < StarList.GetLength(1); j++)
             {
                 if (StarList[i, j] != null)
                 {
-                    num++;
+                    starCount++;
                 }
             }
         }
-        return num;
+        return starCount;
     }
 
     public void DestoryStars()
@@ -852,7 +852,7 @@ public class GameManager : MonoBehaviour
     }
     private bool isCanShow()
     {
-        bool flag = true;
+        bool canShow = true;
         // Any one of these panels being open blocks the timed bonus popup.
         if (GameCtrl.GetInstance().luckyTurntableUI.activeSelf
             || GameCtrl.GetInstance().receiveCompleteUI.activeSelf
@@ -861,10 +861,10 @@ public class GameManager : MonoBehaviour
             || GameCtrl.GetInstance().accelerateTipsUI.activeSelf
             || GameCtrl.GetInstance().passUI.activeSelf)
         {
-            flag = false;
+            canShow = false;
         }
 
-        return flag;
+        return canShow;
     }
     public void HideRedPacket()
     {

@@ -63,7 +63,7 @@ public class HelpUI : MonoBehaviour {
             GameCtrl.GetInstance().OpenRedPacketUI(6, null);
         }
         else {
-            StepNum = (HelpState)(int) StepNum + 1;
+            StepNum = StepNum + 1;
             CheckHelp(StepNum);
         }
     }
@@ -147,8 +147,7 @@ public class HelpUI : MonoBehaviour {
                 hand.SetActive(true);
                 float width = target.GetComponent<RectTransform>().sizeDelta.x;
                 float height = target.GetComponent<RectTransform>().sizeDelta.y;
-                Vector3 vec =  target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
-                hand.transform.position = vec;
+                hand.transform.position = target.transform.TransformPoint(Vector3.right * width * 0.5f + Vector3.down * height * 0.5f);
                 LeanTween.scale(hand, Vector3.one * 1.2f, 1.7f).setRepeat(-1);
                         
                 GameCtrl.GetInstance().guideMask.SetActive(true);

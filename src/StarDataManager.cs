@@ -73,20 +73,20 @@ public class StarDataManager
         {
             return;
         }
-        Star star1 = GameManager.GetInstance().StarList[star.row - 1, star.col];
-        if (star1 == null)
+        Star neighbor = GameManager.GetInstance().StarList[star.row - 1, star.col];
+        if (neighbor == null)
         {
             return;
         }
         // Tiles match when their GameObject tags are equal, so tags stand for colour. An empty
         // cell or an edge ends that branch.
-        if (star1.gameObject.tag != star.gameObject.tag)
+        if (neighbor.gameObject.tag != star.gameObject.tag)
         {
             return;
         }
         //开始检查这个星星
 
-        checkFourSides(star1);
+        checkFourSides(neighbor);
     }
     public void checkDown(Star star)
     {
@@ -94,18 +94,18 @@ public class StarDataManager
         {
             return;
         }
-        Star star1 = GameManager.GetInstance().StarList[star.row + 1, star.col];
-        if (star1 == null)
+        Star neighbor = GameManager.GetInstance().StarList[star.row + 1, star.col];
+        if (neighbor == null)
         {
             return;
         }
-        if (star1.gameObject.tag != star.gameObject.tag)
+        if (neighbor.gameObject.tag != star.gameObject.tag)
         {
             return;
         }
         //开始检查这个星星
 
-        checkFourSides(star1);
+        checkFourSides(neighbor);
     }
 
     public void checkLeft(Star star)
@@ -115,18 +115,18 @@ public class StarDataManager
         {
             return;
         }
-        Star star1 = GameManager.GetInstance().StarList[star.row, star.col - 1];
-        if (star1 == null)
+        Star neighbor = GameManager.GetInstance().StarList[star.row, star.col - 1];
+        if (neighbor == null)
         {
             return;
         }
-        if (star1.gameObject.tag != star.gameObject.tag)
+        if (neighbor.gameObject.tag != star.gameObject.tag)
         {
             return;
         }
         //开始检查这个星星
 
-        checkFourSides(star1);
+        checkFourSides(neighbor);
     }
     public void checkRight(Star star)
     {
@@ -134,18 +134,18 @@ public class StarDataManager
         {
             return;
         }
-        Star star1 = GameManager.GetInstance().StarList[star.row, star.col + 1];
-        if (star1 == null)
+        Star neighbor = GameManager.GetInstance().StarList[star.row, star.col + 1];
+        if (neighbor == null)
         {
             return;
         }
-        if (star1.gameObject.tag != star.gameObject.tag)
+        if (neighbor.gameObject.tag != star.gameObject.tag)
         {
             return;
         }
         //开始检查这个星星
 
-        checkFourSides(star1);
+        checkFourSides(neighbor);
     }
 
 

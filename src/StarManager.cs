@@ -25,7 +25,7 @@ public class StarManager : MonoBehaviour
     {
         List<Star> remove_coll = StarDataManager.GetInstance().getBlocksInSameColor(selectStar);
 
-        int removeStarIndex = remove_coll.Count;
+        int removeStarCount = remove_coll.Count;
         //消除的star相同颜色大于 1个就消除
         if (remove_coll.Count > 1)
         {
@@ -64,7 +64,7 @@ public class StarManager : MonoBehaviour
             UpdateLR(nullColumn);
 
             //当Star整理完成后，再去计算分数
-            EventBus.GetInstance().Emit("--refresh-score--", removeStarIndex);
+            EventBus.GetInstance().Emit("--refresh-score--", removeStarCount);
         }
     }
 

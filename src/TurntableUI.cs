@@ -91,10 +91,10 @@ public class TurntableUI : MonoBehaviour
     public void StartRun(JSONObject res = null)
     {
         this.chooseImg.SetActive(false);
-        int j = res["pos"].ToInt();
-        float i = this.turntableitem.transform.localRotation.eulerAngles.z % 360;
-        i = i > 0 ? 360 - i : 0 - i;
-        turntableitem.LeanRotateAroundLocal(Vector3.forward, i - 2520 + 60 * j, 4f).setEaseInOutQuad().setOnComplete(() =>
+        int pos = res["pos"].ToInt();
+        float angle = this.turntableitem.transform.localRotation.eulerAngles.z % 360;
+        angle = angle > 0 ? 360 - angle : 0 - angle;
+        turntableitem.LeanRotateAroundLocal(Vector3.forward, angle - 2520 + 60 * pos, 4f).setEaseInOutQuad().setOnComplete(() =>
         {
             LeanTween.delayedCall(turntableitem, 0.2f, () =>
             {
