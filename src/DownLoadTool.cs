@@ -121,11 +121,9 @@ public class DownLoadTool : MonoBehaviour
     /// <returns></returns>  
     public static string GetSavePath(string url, string version = "")
     {
-        var path = "";
         string suffix = GetSuffix(url);
-        string temp= "{0}{1}." + suffix;
-        path = Path.Combine(Path.Combine(persistentPath, "DownLoadApk"), string.Format(temp, GetFileName(url), version));
-        return path;
+        string fileNameFormat= "{0}{1}." + suffix;
+        return Path.Combine(Path.Combine(persistentPath, "DownLoadApk"), string.Format(fileNameFormat, GetFileName(url), version));
     }
     /// <summary>  
     /// 获取文件名  

@@ -228,8 +228,7 @@ public class EcpmGroupBase
         {
             tempLevel = data.levels.Count;
         }
-        Level l = data.levels[tempLevel - 1];
-        return l;
+        return data.levels[tempLevel - 1];
     }
 
     //2、根据当前已经请求的次数，获取当前层级向上遍历的层级差
@@ -337,12 +336,12 @@ public class EcpmGroupBase
         {
             int realEcpmIndex = getRealEcpmIndexForLevel(level, group_ecpm);//返回层级index
             realEcpmIndex += layerNum;
-            Level performance_level_id = getLevelData(level);//获取当前level的ecpm列表
-            if (realEcpmIndex >= performance_level_id.level.Count)
+            Level levelData = getLevelData(level);//获取当前level的ecpm列表
+            if (realEcpmIndex >= levelData.level.Count)
             {
-                realEcpmIndex = performance_level_id.level.Count - 1;
+                realEcpmIndex = levelData.level.Count - 1;
             }
-            return performance_level_id.level[realEcpmIndex];
+            return levelData.level[realEcpmIndex];
         }
 
         Debug.LogError("配置没到找到：level=" + level + ",group_ecpm=" + group_ecpm + "|" + getAdType());

@@ -165,7 +165,7 @@ internal class ATNativeCallbackListener : ATNativeAdListener
     {
         Debug.Log("Topon--------信息流展示成功------:" + placementId);
         ADManager.GetInstance().SetFlowTraceUUID(Constant.GetTransId());
-        if(callbackInfo.network_firm_id == 28)
+        if(callbackInfo.network_firm_id == (int)EnumClass.AdPlatfrom.kwad)
         {
             EventBus.GetInstance().Emit("--kwad-flow--", null);
         }

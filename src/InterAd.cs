@@ -20,8 +20,8 @@ public class InterAd : AdLoaderBase, IPlatfromFeed
 
         bool isReady = ATInterstitialAd.Instance.hasInterstitialAdReady(mPlacementId_Interad_all);
         Debug.Log("Developer isReady interstitial...." + isReady + " " + mPlacementId_Interad_all);
-        var b = ATInterstitialAd.Instance.checkAdStatus(mPlacementId_Interad_all);
-        Debug.Log("Developer checkAdStatus interstitial...." + b + " " + mPlacementId_Interad_all);
+        var adStatus = ATInterstitialAd.Instance.checkAdStatus(mPlacementId_Interad_all);
+        Debug.Log("Developer checkAdStatus interstitial...." + adStatus + " " + mPlacementId_Interad_all);
 
         return isReady;
     }

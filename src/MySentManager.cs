@@ -212,8 +212,8 @@ public class MySentManager : MonoBehaviour
 		// Only a completed view has effects: the counters rise, the windfall interval is reset and
 		// a reward request is posted. An incomplete view only logs, so neither cbComplete nor
 		// cbFail runs. cbFail is also handed to ShowRewardAd for its own failure path.
-		AdController.GetInstance ().ShowRewardAd (delegate (JSONObject res1) {
-			if (res1["is_complete"].b) {
+		AdController.GetInstance ().ShowRewardAd (delegate (JSONObject res) {
+			if (res["is_complete"].b) {
 				GameManager.GetInstance().isClickVideo = false;
 				GameManager.GetInstance().GetGameData().data.cur_ad_count++;
 
@@ -227,11 +227,11 @@ public class MySentManager : MonoBehaviour
 				// trace_id is slot_id and reward_trace_uuid joined with no separator, so "s1" and
 				// "ab" give "s1ab".
 				JDataBean.AddField("trace_id", ADManager.GetInstance().slot_id + ADManager.GetInstance().reward_trace_uuid);
-				JDataBean.AddField("platform", res1.HasField("sub_ad_platform")?res1["sub_ad_platform"].str:"topon");
+				JDataBean.AddField("platform", res.HasField("sub_ad_platform")?res["sub_ad_platform"].str:"topon");
 				JDataBean.AddField("slotid", ADManager.GetInstance().slot_id);
 				// The ecpm is truncated toward zero, so 35.8 becomes 35. The same truncation
 				// applies to firstEcpm below.
-				JDataBean.AddField("ecpm", (int)res1["ecpm"].ToFloat());
+				JDataBean.AddField("ecpm", (int)res["ecpm"].ToFloat());
 				Debug.Log("ad/" + JDataBean["pos_type"]);
 
 				// The pos picks the endpoint: ordinary positions claim through ad/reward, and
@@ -240,23 +240,23 @@ public class MySentManager : MonoBehaviour
 				if (!Constant.ADVideoIsSpecial(JDataBean["pos_type"].str)){
 					PostRequest("ad/reward", JDataBean, delegate (JSONObject json) {
 						cbComplete?.Invoke(json ["data"]);
-					}, delegate (string jo) {
+					}, delegate (string err) {
 						cbFail?.Invoke();
 					});
 					// ad_count was incremented above, so this holds only on the first completed
 					// reward view. Its ecpm is sent to game/patchData and also kept locally as
 					// firstEcpm.
 					if (GameManager.GetInstance().GetGameData().data.ad_count == 1) {
-						JSONObject data1 = new JSONObject();
-						data1.AddField("firstEcpm", (int)res1["ecpm"].ToFloat());
-						RequestUtils.GamePatch("game/patchData", data1, null, null);
-						GameManager.GetInstance().GetGameData().data.firstEcpm = (int)res1["ecpm"].ToFloat();
+						JSONObject patchData = new JSONObject();
+						patchData.AddField("firstEcpm", (int)res["ecpm"].ToFloat());
+						RequestUtils.GamePatch("game/patchData", patchData, null, null);
+						GameManager.GetInstance().GetGameData().data.firstEcpm = (int)res["ecpm"].ToFloat();
 					}
 				} else {
 					Debug.Log("ad/rewardItem");
 					PostRequest("ad/rewardItem", JDataBean, delegate (JSONObject json) {
 						cbComplete?.Invoke(json ["data"]);
-					}, delegate (string jo) {
+					}, delegate (string err) {
 						cbFail?.Invoke();
 					});		
 				}
@@ -273,10 +273,10 @@ public class MySentManager : MonoBehaviour
 	{
 		// The completion flag in the ad result picks which callback runs. Unlike ADVideo, nothing
 		// is counted or posted.
-		AdController.GetInstance ().ShowFullScreenAd (delegate (JSONObject res1) {
-			Debug.Log(res1.ToString());
+		AdController.GetInstance ().ShowFullScreenAd (delegate (JSONObject res) {
+			Debug.Log(res.ToString());
 
-			if (res1["is_complete"].b) {
+			if (res["is_complete"].b) {
 				Debug.Log("全屏视频广告已看完(不是激励视频)");
 				cbComplete?.Invoke();
 			} else {
@@ -482,8 +482,7 @@ public class MySentManager : MonoBehaviour
 	public JSONObject GetConfig ()
     {
 
-		JSONObject data = new JSONObject ();
-		return data;
+		return new JSONObject ();
 	}
 
 	public GameData.PlayerInfo GetUserInfo ()
@@ -727,10 +726,10 @@ public class MySentManager : MonoBehaviour
 					// The server's Appver response header is checked on every successful reply.
 					GameManager.GetInstance().CheckVersionUpdate(unityWeb.GetResponseHeader("Appver"));
 					// 请求的数据
-					var data1 = new JSONObject (responseText);
+					var responseJson = new JSONObject (responseText);
 					var msg = new JSONObject();
 					msg.AddField("handler", handler);
-                    msg.AddField("data", data1);
+                    msg.AddField("data", responseJson);
                     OnMessageReceive(msg.ToString());
 				}
 				else
