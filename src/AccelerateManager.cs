@@ -59,13 +59,13 @@ public class AccelerateManager
                 // fixed rather than random.
                 if (this.curReceoveRewards.acc_tips_state == 2)
                 {//当前红包可以领取  并且类型是下蛋
-                    manual_random_value = (int)GameManager.GetInstance().GetGameData().config.egg_energy_click_times;
+                    manual_random_value = GameManager.GetInstance().GetGameData().config.egg_energy_click_times;
                     return;
                 }
             }
             else
             {//无下蛋红包可领取
-                manual_random_value = (int)GameManager.GetInstance().GetGameData().config.egg_energy_click_times;
+                manual_random_value = GameManager.GetInstance().GetGameData().config.egg_energy_click_times;
                 return;
             }
 
@@ -79,20 +79,20 @@ public class AccelerateManager
             {
                 if (this.curReceoveRewards.acc_tips_state == 2)
                 {//当前红包可以领取  并且类型是下蛋
-                    manual_random_value = (int)GameManager.GetInstance().GetGameData().config.egg_energy_click_times;
+                    manual_random_value = GameManager.GetInstance().GetGameData().config.egg_energy_click_times;
                     // 这次必须领取
                 }
                 else
                 {
                     // Integer Random.Range excludes the upper bound, so an egg_energy_click_times
                     // of 6 gives 2 to 5 taps.
-                    manual_random_value = UnityEngine.Random.Range(2, (int)GameManager.GetInstance().GetGameData().config.egg_energy_click_times);
+                    manual_random_value = UnityEngine.Random.Range(2, GameManager.GetInstance().GetGameData().config.egg_energy_click_times);
 
                 }
             }
             else
             {
-                manual_random_value = UnityEngine.Random.Range(2, (int)GameManager.GetInstance().GetGameData().config.egg_energy_click_times);
+                manual_random_value = UnityEngine.Random.Range(2, GameManager.GetInstance().GetGameData().config.egg_energy_click_times);
             }
         }
 

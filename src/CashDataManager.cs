@@ -17,8 +17,7 @@ public class CashDataManager
 
     public JSONObject GetCashData()
     {
-       var  simpleConfigTable = new JSONObject(Resources.Load<TextAsset>("Data/payInfo").text, -2, false, false);
-        return simpleConfigTable;
+        return new JSONObject(Resources.Load<TextAsset>("Data/payInfo").text);
     }
     public float GetMoneyAmount()
     {
@@ -75,10 +74,10 @@ public class CashDataManager
 
     public int GetPassLVByCashId(int id)
     {
-        int uiRatio = 5;
+        int passLv = 5;
         if (id == 1)
         {
-            return uiRatio;
+            return passLv;
         }
         else
         {
@@ -89,14 +88,14 @@ public class CashDataManager
                 {
                     if (ratio[i - 2] == 0)
                     {
-                        return uiRatio;
+                        return passLv;
                     }
                     lv_n = Mathf.CeilToInt(((GetItemPacketById(i) / (GameManager.GetInstance().GetGameData().data.firstEcpm * 10)) / ratio[i-2]) * 3);
-                    uiRatio +=lv_n;
+                    passLv +=lv_n;
                 }
-                Debug.Log(string.Format("第{0}个档位 对应关卡{1} 累计关卡{2}", id,lv_n,uiRatio));
+                Debug.Log(string.Format("第{0}个档位 对应关卡{1} 累计关卡{2}", id,lv_n,passLv));
             }
-            return uiRatio;
+            return passLv;
         }
     }
 

@@ -337,8 +337,8 @@ public class GameCtrl : MonoBehaviour
     public void GetLoadingVersionText()
     {
         loadingUI.transform.Find("versionText").GetComponent<Text>().text = string.Format("version {0}-{1}",
-            new JSONObject(MySentManager.GetInstance().GetReqBaseBean(), -2, false, false)
-            ["version_name"].ToString().Replace("\"", "") + "." + new JSONObject(MySentManager.GetInstance().GetReqBaseBean(), -2, false, false)["version_code"].ToString().Replace("\"", "")
+            new JSONObject(MySentManager.GetInstance().GetReqBaseBean())
+            ["version_name"].ToString().Replace("\"", "") + "." + new JSONObject(MySentManager.GetInstance().GetReqBaseBean())["version_code"].ToString().Replace("\"", "")
             , MySentManager.GetInstance().GetUpdateTime());
     }
 
@@ -382,10 +382,10 @@ public class GameCtrl : MonoBehaviour
         Destroy(obj);
     }
 
-    public void OpenReceiveUI(string jo, string fake, bool isWatchVideo = false, Action action = null, bool isSpecial = true)
+    public void OpenReceiveUI(string priceText, string fake, bool isWatchVideo = false, Action action = null, bool isSpecial = true)
     {
-        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(jo, fake, isWatchVideo, action, isSpecial);
-        Debug.Log("receiveCompleteUI" + true.ToString());
+        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(priceText, fake, isWatchVideo, action, isSpecial);
+        Debug.Log("receiveCompleteUI" + true);
         receiveCompleteUI.SetActive(true);
     }
     public void CloseReceiveUI()

@@ -471,17 +471,17 @@ public class MainUI : MonoBehaviour
         {
             if (ispass)
             {
-                int curTotalPacket = GameManager.GetInstance().GetGameData().data.fake_packet;
-                if (curTotalPacket < GameManager.GetInstance().GetGameData().config.red_max_limit)
+                int curFakePacket = GameManager.GetInstance().GetGameData().data.fake_packet;
+                if (curFakePacket < GameManager.GetInstance().GetGameData().config.red_max_limit)
                 {
-                    GameCtrl.GetInstance().OpenReceiveUI(0.ToString(), GameManager.GetInstance().GetGameData().config.red_reward.ToString(), false, () =>
+                    GameCtrl.GetInstance().OpenReceiveUI("0", GameManager.GetInstance().GetGameData().config.red_reward.ToString(), false, () =>
                     {
                         GameCtrl.GetInstance().OpenPassUI(1);
                     }, true);
                 }
                 else
                 {
-                    GameCtrl.GetInstance().OpenReceiveUI(GameManager.GetInstance().GetGameData().config.gold_reward.ToString(), 0.ToString(), false, () =>
+                    GameCtrl.GetInstance().OpenReceiveUI(GameManager.GetInstance().GetGameData().config.gold_reward.ToString(), "0", false, () =>
                     {
                         GameCtrl.GetInstance().OpenPassUI(1);
                     }, true);

@@ -168,14 +168,14 @@ public class PassUI : MonoBehaviour
         {
 
             // Target level from CashDataManager; 0 makes the hint show only the amount.
-            int v = CashDataManager.GetInstance().GetTargetLv();
-            if (v != 0)
+            int targetLv = CashDataManager.GetInstance().GetTargetLv();
+            if (targetLv != 0)
             {
                 // The levels left include the current one: a target of 10 at lv 8 shows 3.
                 contentText.text = string.Format("再过<color=red>{0}关</color>即可提现<color=red>{1}元</color>",
-                    v - GameManager.GetInstance().lv + 1, CashDataManager.GetInstance().GetMoneyAmount());
+                    targetLv - GameManager.GetInstance().lv + 1, CashDataManager.GetInstance().GetMoneyAmount());
                 contentText1.text = string.Format("再过<color=red>{0}关</color>即可提现<color=red>{1}元</color>",
-                    v - GameManager.GetInstance().lv + 1, CashDataManager.GetInstance().GetMoneyAmount());
+                    targetLv - GameManager.GetInstance().lv + 1, CashDataManager.GetInstance().GetMoneyAmount());
             }
             else
             {

@@ -248,13 +248,13 @@ public class PayCashSpecial : MonoBehaviour, IOnClickCashItem
     private int GetActiveNum()
     {
         // Counts the active slots, which are the ones RenderNormalCashFakeList gave data.
-        var num = 0;
+        var activeCount = 0;
         for (int i = 0; i < _listCashItemFake.Count; i++)
         {
             if (_listCashItemFake[i].gameObject.activeSelf)
-                num++;
+                activeCount++;
         }
-        return num;
+        return activeCount;
     }
 
     private void ReLayout()

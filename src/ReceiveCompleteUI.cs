@@ -128,11 +128,11 @@ public class ReceiveCompleteUI : MonoBehaviour
             GameManager.GetInstance().ShowInterAdByShowMainCount();
     }
 
-    public void Init(string jo, string fake, bool isVideo, System.Action action, bool isSpecial)
+    public void Init(string priceText, string fake, bool isVideo, System.Action action, bool isSpecial)
     {
         Debug.Log("初始化Receive");
         this.isWatchVideo = isVideo;
-        this.price = int.Parse(jo);
+        this.price = int.Parse(priceText);
         this._aciton = action;
         this.fakePrice = int.Parse(fake);
         SpecialSet(isSpecial);
@@ -140,7 +140,7 @@ public class ReceiveCompleteUI : MonoBehaviour
         {
             this.MovePos(true);
         }
-        RedAndGoldSetPos(int.Parse(jo), int.Parse(fake));
+        RedAndGoldSetPos(int.Parse(priceText), int.Parse(fake));
     }
 
     void SpecialSet(bool isSpecial)

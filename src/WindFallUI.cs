@@ -6,13 +6,13 @@ public class WindFallUI : MonoBehaviour
     public Text goldText;
     public Button getBtn;
 
-    private int num;
+    private int goldNum;
     // Start is called before the first frame update
     void Start()
     {
         getBtn.onClick.AddListener(OnClickGetBtn);
-        num = Random.Range(5, 10);
-        goldText.text = num.ToString();
+        goldNum = Random.Range(5, 10);
+        goldText.text = goldNum.ToString();
     }
 
     void OnEnable()
@@ -52,7 +52,7 @@ public class WindFallUI : MonoBehaviour
     }
     void OnClickGetBtn()
     {
-        GameCtrl.GetInstance().OpenReceiveUI(num.ToString(), 0.ToString(),false,null,true);
+        GameCtrl.GetInstance().OpenReceiveUI(goldNum.ToString(), "0",false,null,true);
         GameCtrl.GetInstance().CloseWindFullUI();
         MySentManager.GetInstance().HideFlowAd("");
     }

@@ -43,10 +43,6 @@ public class JSONObject
         }
     }
 
-    public JSONObject(string text, int maxDepth, bool storeExcessLevels, bool strict) : this(text)
-    {
-    }
-
     JSONObject(Kind kind)
     {
         this.kind = kind;
