@@ -286,8 +286,7 @@ public static class Constant
     public static DateTime TimeStampToDateTime(string timeStamp)
     {
         DateTime startTime = System.TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), System.TimeZoneInfo.Local);
-        DateTime targetTime = startTime.AddSeconds(Double.Parse(timeStamp));
-        return targetTime;
+        return startTime.AddSeconds(Double.Parse(timeStamp));
     }
 
     public static string FormatTime(float s)
@@ -345,10 +344,10 @@ public static class Constant
 
     public static string ForMatTime(int s)
     {
-        int m = (int)(s / 60);  //分
+        int m = s / 60;  //分
         s -= m * 60;            //减去的分
 
-        int se = (int)s;        //秒
+        int se = s;        //秒
         string strTime = m.ToString("00") + ":" + se.ToString("00");
 
         if (se < 0)
@@ -608,7 +607,7 @@ public static class Constant
             StopSwayAnimation(obj);
 
             obj.gameObject
-                .LeanRotateZ(-25, 0.1f)
+                .LeanRotateZ(-shakingAge, 0.1f)
                 .setOnComplete(() =>
                 {
                     obj.gameObject
@@ -616,7 +615,7 @@ public static class Constant
                         .setOnComplete(() =>
                         {
                             obj.gameObject
-                                .LeanRotateZ(-25, shakingV)
+                                .LeanRotateZ(-shakingAge, shakingV)
                                 .setOnComplete(() =>
                                 {
                                     obj.gameObject.LeanRotateZ(0, 0.1f);
@@ -884,17 +883,17 @@ public static class Constant
             return false;
         }
         //最后一位检验
-        string[] w = "1,0,x,9,8,7,6,5,4,3,2".Split(',');
-        string[] a = "7,9,10,5,8,4,2,1,6,3,7,9,10,5,8,4,2".Split(',');
-        char[] c = input.Remove(17).ToCharArray();
+        string[] checkCodes = "1,0,x,9,8,7,6,5,4,3,2".Split(',');
+        string[] weights = "7,9,10,5,8,4,2,1,6,3,7,9,10,5,8,4,2".Split(',');
+        char[] digits = input.Remove(17).ToCharArray();
         int sum = 0;
         for (int i = 0; i < 17; i++)
         {
-            sum += int.Parse(a[i]) * int.Parse(c[i].ToString());
+            sum += int.Parse(weights[i]) * int.Parse(digits[i].ToString());
         }
-        int errCode;
-        Math.DivRem(sum, 11, out errCode);
-        if (w[errCode] != input.Substring(17, 1).ToLower())
+        int checkIndex;
+        Math.DivRem(sum, 11, out checkIndex);
+        if (checkCodes[checkIndex] != input.Substring(17, 1).ToLower())
         {
             return false;
         }

@@ -40,11 +40,11 @@ public class SharedPreUtils
         PlayerPrefs.SetInt(key, value);
     }
 
-    public bool getBool(string key, bool value)
+    public bool getBool(string key, bool def)
     {
         // Reads the stored int and converts it: 0 gives false, any other value, such as 2, gives
         // true, and a missing key gives the default.
-        return Convert.ToBoolean(PlayerPrefs.GetInt(key, Convert.ToInt32(value)));
+        return Convert.ToBoolean(PlayerPrefs.GetInt(key, Convert.ToInt32(def)));
     }
 
     public void remove(string key)
